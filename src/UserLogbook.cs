@@ -23,7 +23,7 @@ namespace QXWebLib {
                 return;
             }
             LogData log             = (LogData)logData;
-            string  connString      = QXVar.SQLConnectionString;
+            string  connString      = LogDB;
 
             using (QXDB qX = new QXDB(connString, QXVar.DefaultDBServer)) {
                 try {
