@@ -41,7 +41,7 @@ namespace QXLib {
                     }
                     var p = cmd.CreateParameter();
                     p.ParameterName = "@p" + values.Count;
-                    p.Value = (object)Convert.ToString(f.Value, CultureInfo.InvariantCulture) ?? DBNull.Value;
+                    p.Value = f.Value == null ? DBNull.Value : Convert.ToString(f.Value, CultureInfo.InvariantCulture);
                     cmd.Parameters.Add(p);
                     values.Add(p.ParameterName);
                 }
