@@ -19,13 +19,12 @@ namespace QXWebLib {
 
         public static async Task AddLogAsync(LogData? logData) {
             // A null entry is skipped without writing anything.
-            if(!(logData is LogData)) {
+            if(logData == null) {
                 return;
             }
-            LogData log             = (LogData)logData;
-            string  connString      = LogDB;
+            LogData log             = logData.Value;
 
-            using (QXDB qX = new QXDB(connString, QXVar.DefaultDBServer)) {
+            using (QXDB qX = new QXDB(LogDB, QXVar.DefaultDBServer)) {
                 try {
                     var q           = qX.GetMakeSQL("Userlogbook");
                     qX.BeginTransaction();
