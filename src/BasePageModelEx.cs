@@ -58,8 +58,8 @@ namespace QXWebLib {
             LastEditor  = QXDBSQLRow.GetFieldValueString(ref dbReader, "lasteditor");
             LastEditDate = QXDBSQLRow.GetFieldValueDateTimeStr(ref dbReader, "lasteditdate");
             // Any nonzero value counts as true, not only 1.
-            IsCancel = QXDBSQLRow.GetFieldValueInt(ref dbReader, "iscancel") == 0 ? false : true;
-            IsProtect = QXDBSQLRow.GetFieldValueInt(ref dbReader, "isprotect") == 0 ? false : true;
+            IsCancel = QXDBSQLRow.GetFieldValueInt(ref dbReader, "iscancel") != 0;
+            IsProtect = QXDBSQLRow.GetFieldValueInt(ref dbReader, "isprotect") != 0;
         }
 
         public void SetBasicInfo() {
