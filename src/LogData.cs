@@ -1,6 +1,3 @@
-using System.Net.Sockets;
-using System.Security.Cryptography;
-
 namespace QXWebLib {
     /// <summary>
     /// A struct, so each log call passes its own copy. DataKey is -1 for create entries.
