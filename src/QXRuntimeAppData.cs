@@ -22,7 +22,7 @@ namespace QXWebLib {
                 if (string.Compare("yes", isUseService, true) == 0) {
                     // When run as a service, the root is the executable's folder instead of the
                     // current directory.
-                    rootPath = System.IO.Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+                    rootPath = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
                 } else {
                     rootPath = Directory.GetCurrentDirectory();
                 }
@@ -90,7 +90,7 @@ namespace QXWebLib {
             return value;
         }
         /// <summary>
-        /// clear variavble name
+        /// clear variable name
         /// </summary>
         /// <param name="key"></param>
         public void Clear(string key) {
